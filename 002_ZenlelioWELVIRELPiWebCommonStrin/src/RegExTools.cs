@@ -52,7 +52,14 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 				}
 			}
 			
-			return new Regex( WildcardToRegexPattern( wildcard, exactMatch ), RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant );
+			var result = new Regex( WildcardToRegexPattern( wildcard, exactMatch ), RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant );
+
+			if ( exactMatch )
+			{
+				WildCardToRegexCache[ wildcard ] = result;
+			}
+
+			return result;
 		}
 		
 		/// <summary>
