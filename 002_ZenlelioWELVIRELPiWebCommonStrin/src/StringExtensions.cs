@@ -407,7 +407,18 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 				throw new ArgumentNullException( "text" );
 			}
 
-			return text.TrimStart( mask ).TrimEnd( mask ).Replace( new string( mask, 2 ), new string( mask, 1 ) );
+			// One mask at each end: a doubled mask there belongs to the text.
+			if ( text.Length > 0 && text[ 0 ] == mask )
+			{
+				text = text.Substring( 1 );
+			}
+
+			if ( text.Length > 0 && text[ text.Length - 1 ] == mask )
+			{
+				text = text.Substring( 0, text.Length - 1 );
+			}
+
+			return text.Replace( new string( mask, 2 ), new string( mask, 1 ) );
 		}
 
 		/// <summary>
