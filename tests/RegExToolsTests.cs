@@ -17,6 +17,13 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		}
 
 		[Fact]
+		public void WildcardToRegex_ExactMatch_IsCachedPerWildcard()
+		{
+			Assert.Same( RegExTools.WildcardToRegex( "*.log" ), RegExTools.WildcardToRegex( "*.log" ) );
+			Assert.NotSame( RegExTools.WildcardToRegex( "*.log", false ), RegExTools.WildcardToRegex( "*.log" ) );
+		}
+
+		[Fact]
 		public void SemicolonSeparatedWildcardsToRegEx_MatchesAnyOfTheWildcards()
 		{
 			var regex = RegExTools.SemicolonSeparatedWildcardsToRegEx( "*.cs;*.txt" );
