@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 using Zenlelio.WELVIREL.PiWeb.Common.Strings;
 
@@ -18,6 +20,15 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 			Assert.Throws<InvalidOperationException>( () => PageRangeParser.Parse( "1,9", true, 8 ) );
 			Assert.Throws<InvalidOperationException>( () => PageRangeParser.Parse( "7-9", true, 8 ) );
 			Assert.Equal( new[] { 1 }, PageRangeParser.Parse( "1,9", false, 8 ) );
+		}
+
+		[Fact]
+		public void Parse_RangeEndingAtIntMaxValue_Ends()
+		{
+			var parse = Task.Run( () => PageRangeParser.Parse( "2147483646-2147483647", false, int.MaxValue ).ToList() );
+
+			Assert.True( parse.Wait( TimeSpan.FromSeconds( 10 ) ) );
+			Assert.Equal( new[] { int.MaxValue - 1, int.MaxValue }, parse.Result );
 		}
 
 		[Fact]

@@ -124,7 +124,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			}
 			else
 			{
-				for ( int i = start; i <= end; i++ )
+				// i >= start ends the loop where i++ wraps around after an end of int.MaxValue
+				for ( int i = start; i <= end && i >= start; i++ )
 				{
 					if ( IsPageInGivenRange( i, minPageNumber, maxPageNumber ) )
 
