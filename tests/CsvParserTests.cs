@@ -26,6 +26,14 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		}
 
 		[Fact]
+		public void ParseAsStringArray_LastLineWithoutLineBreak_HasNoExtraColumn()
+		{
+			Assert.Equal( new[ , ] { { "a", "c" }, { "b", "d" } }, CsvParser.ParseAsStringArray( "a,b\nc,d", ',' ) );
+			// A separator at the end still opens an empty last field.
+			Assert.Equal( new[ , ] { { "a" }, { "b" }, { null } }, CsvParser.ParseAsStringArray( "a,b,", ',' ) );
+		}
+
+		[Fact]
 		public void StringArrayToDataTable_WithAndWithoutHeaderRow()
 		{
 			var withHeader = CsvParser.StringArrayToDataTable( Expected, true );

@@ -187,7 +187,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 
 				index += 1;
 
-				if ( delimiter.Length > 0 )
+				// a last line without line break ends with the empty 'rowbreak' at the end of the input
+				if ( delimiter.Length > 0 || ( m.Length > 0 && m.Groups[ "rowbreak" ].Success ) )
 				{
 					allRows.Add( rowActual );
 
