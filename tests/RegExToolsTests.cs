@@ -61,6 +61,14 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		}
 
 		[Fact]
+		public void PathGlobbingToRegex_EscapedCharacter_LeavesTheNextSeparatorUnescaped()
+		{
+			var regex = RegExTools.PathGlobbingToRegex( "x\\y/**" );
+
+			Assert.Matches( regex, "/x\\y/a/b" );
+		}
+
+		[Fact]
 		public void PathGlobbingToRegex_BackslashSeparator_Throws()
 		{
 			Assert.Throws<ArgumentException>( () => RegExTools.PathGlobbingToRegex( "a/b", "/\\" ) );

@@ -362,6 +362,11 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 						startIndex = index + 1;
 					}
 				}
+				else
+				{
+					// backslashes escape only the character right after them
+					backslashCount = 0;
+				}
 				
 				if ( index == globbingExpression.Length - 1 )
 				{
