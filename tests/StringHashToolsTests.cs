@@ -32,6 +32,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		public void BinHexDecode_NoHexDigit_Throws()
 		{
 			Assert.Throws<ArgumentException>( () => StringHashTools.BinHexDecode( "0g" ) );
+			Assert.Throws<ArgumentException>( () => StringHashTools.BinHexDecode( "0a 0b" ) );
+			Assert.Throws<ArgumentException>( () => StringHashTools.BinHexDecode( "0:" ) );
 		}
 
 		[Fact]

@@ -129,11 +129,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			{
 				int c = data[i];
 				// Here '0'-'9' map to 0-9. 'A' (0x41) becomes 0x11, and subtracting 7 below turns
-				// it into 0x0A, so 'A'-'F' map to 10-15.
+				// it into 0x0A, so 'A'-'F' map to 10-15. Characters below '0' become negative, and
+				// ':'-'@' between '9' and 'A' become 3-9, so both are refused as well.
 				c -= 0x30;
 				if( c >= 0x0A )
 					c -= 0x07;
-				if( c > 0x0F )
+				if( c < 0 || c > 0x0F || ( c < 0x0A && data[i] > '9' ) )
 					throw new ArgumentException( "data contains invalid characters" );
 
 				if( isHighNibble )
