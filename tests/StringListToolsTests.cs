@@ -51,6 +51,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		}
 
 		[Fact]
+		public void FilterEmptyStrings_NullList_GivesNull()
+		{
+			Assert.Null( StringListTools.FilterEmptyStrings( null ) );
+		}
+
+		[Fact]
 		public void LongestCommonBeginning_OfAllStrings()
 		{
 			Assert.Equal( "ab", StringListTools.LongestCommonBeginning( new[] { "abcx", "abyz", "abc" } ) );

@@ -167,9 +167,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 		/// </summary>
 		/// <param name="list"> The elements to filter. May be null. </param>
 		/// <param name="trim"> True iff the strings should be trimmed before elements are filtered. </param>
-		/// <returns> A filtered list. </returns>
+		/// <returns> A filtered list. If the passed list is null, null is returned. </returns>
 		public static List<string> FilterEmptyStrings( List<string> list, bool trim = false )
 		{
+			if( list == null )
+				return null;
+
 			// Trimming happens after filtering. Whitespace-only elements were already removed by
 			// the filter, so no element becomes empty here.
 			var filteredstringlist = new List<string>( FilterEmptyStrings( list.AsEnumerable(), trim ) );
@@ -189,11 +192,11 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 		/// <returns> A filtered list. </returns>
 		private static IEnumerable<string> FilterEmptyStrings( IEnumerable<string> list, bool trim )
 		{
-			// With trim, null and whitespace-only elements are dropped. Without it, only
+			// With trim, null and whitespace-only elements are dropped. Without it, only null and
 			// zero-length elements are dropped.
 			return trim
 				? list.Where( elem => !string.IsNullOrWhiteSpace( elem ) )
-				: list.Where( elem => elem.Length > 0 );
+				: list.Where( elem => !string.IsNullOrEmpty( elem ) );
 		}
 
 		/// <summary>
