@@ -215,6 +215,10 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 				throw new ArgumentException( "The passed password hash is not a valid hash.", e );
 			}
 
+			// A value shorter than the 36 bytes of salt and hash is no valid hash either.
+			if( saltedHashBytes.Length < 36 )
+				throw new ArgumentException( "The passed password hash is not a valid hash." );
+
 			// Compute hash
 			var hashBytes = new Rfc2898DeriveBytes( password, salt, 10000 ).GetBytes( 20 );
 
