@@ -37,11 +37,13 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			// SHA1Managed is not FIPS-validated and throws when the system allows only FIPS
 			// algorithms, so the CryptoServiceProvider variant is used in that case. Both give the
 			// same 20-byte digest, which is 40 hex characters.
-			var sha1 = CryptoConfig.AllowOnlyFipsAlgorithms ? (HashAlgorithm)new SHA1CryptoServiceProvider() : new SHA1Managed();
-			// A null encoding falls back to UTF-8, so both overloads return the same result for
-			// the same text.
-			var hash = sha1.ComputeHash( ( encoding ?? Encoding.UTF8 ).GetBytes( string2Hash ) );
-			return BinHexEncode( hash, 0, hash.Length );
+			using( var sha1 = CryptoConfig.AllowOnlyFipsAlgorithms ? (HashAlgorithm)new SHA1CryptoServiceProvider() : new SHA1Managed() )
+			{
+				// A null encoding falls back to UTF-8, so both overloads return the same result for
+				// the same text.
+				var hash = sha1.ComputeHash( ( encoding ?? Encoding.UTF8 ).GetBytes( string2Hash ) );
+				return BinHexEncode( hash, 0, hash.Length );
+			}
 		}
 
 		/// <summary>
