@@ -91,6 +91,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			if ( string.IsNullOrEmpty( cipherText ) )
 				return string.Empty;
 
+			var cipherTextBytes = Convert.FromBase64String( cipherText );
+
 			var memoryStream = new MemoryStream();
 
 			SymmetricAlgorithm algorithm = cryptoImplementation == CryptoImplementation.Rijndael
@@ -101,8 +103,6 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 
 			try
 			{
-				var cipherTextBytes = Convert.FromBase64String( cipherText );
-
 				cryptoStream.Write( cipherTextBytes, 0, cipherTextBytes.Length );
 
 				cryptoStream.FlushFinalBlock();
@@ -113,8 +113,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			}
 			finally
 			{
-				memoryStream.Close();
 				cryptoStream.Close();
+				memoryStream.Close();
 			}
 		}
 
