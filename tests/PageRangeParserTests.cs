@@ -23,12 +23,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Tests
 		}
 
 		[Fact]
-		public void Parse_RangeEndingAtIntMaxValue_Ends()
+		public async Task Parse_RangeEndingAtIntMaxValue_Ends()
 		{
 			var parse = Task.Run( () => PageRangeParser.Parse( "2147483646-2147483647", false, int.MaxValue ).ToList() );
 
-			Assert.True( parse.Wait( TimeSpan.FromSeconds( 10 ) ) );
-			Assert.Equal( new[] { int.MaxValue - 1, int.MaxValue }, parse.Result );
+			Assert.Same( parse, await Task.WhenAny( parse, Task.Delay( TimeSpan.FromSeconds( 10 ) ) ) );
+			Assert.Equal( new[] { int.MaxValue - 1, int.MaxValue }, await parse );
 		}
 
 		[Fact]
