@@ -90,7 +90,6 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			const string hexDigits = "0123456789abcdef";
 			var outLen = outArray.Length;
 			var charCount = 0;
-			var j = 0;
 
 			for( var i = 0 ; i < count ; i++ )
 			{
@@ -106,7 +105,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 					break;
 			}
 
-			return charCount - j;
+			return charCount;
 		}
 
 		/// <summary>

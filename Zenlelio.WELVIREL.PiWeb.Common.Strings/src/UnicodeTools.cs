@@ -20,11 +20,10 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 				return utf8EncodedText;
 
 			var asciiStringBuilder = new StringBuilder();
-			var chars = utf8EncodedText;
 
-			for( int i = 0; i < chars.Length; i++ )
+			for( int i = 0; i < utf8EncodedText.Length; i++ )
 			{
-				var c = chars[i];
+				var c = utf8EncodedText[i];
 				var charAsUnicode = Convert.ToUInt32( c );
 
 				if( charAsUnicode > 127 )
