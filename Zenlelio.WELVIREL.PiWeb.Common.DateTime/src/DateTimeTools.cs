@@ -17,10 +17,10 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.DateTime
 		/// <returns>The extracted ISO8601 week.</returns>
 		public static int GetWeekOfYear(global::System.DateTime date)
 		{
-			int result;
+			int yearOfWeek;
 			// Follows the current culture's week rule; the result is ISO 8601 only when that
 			// culture uses FirstFourDayWeek with Monday as the first day.
-			return GetWeekOfYear(date, out result, CultureInfo.CurrentCulture);
+			return GetWeekOfYear(date, out yearOfWeek, CultureInfo.CurrentCulture);
 		}
 
 		/// <summary>
@@ -42,8 +42,8 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.DateTime
 		/// <returns>The extracted week.</returns>
 		public static int GetWeekOfYear(global::System.DateTime date, CultureInfo culture)
 		{
-			int result;
-			return GetWeekOfYear(date, out result, culture);
+			int yearOfWeek;
+			return GetWeekOfYear(date, out yearOfWeek, culture);
 		}
 
 		/// <summary>
