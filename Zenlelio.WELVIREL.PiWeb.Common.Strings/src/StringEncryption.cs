@@ -179,12 +179,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 		/// </returns>
 		public static SymmetricAlgorithm CreateLegacyCryptoAlgorithm( string password )
 		{
-			var symmectricKey = Rijndael.Create();
+			var symmetricKey = Rijndael.Create();
 
 			// When using AES keysizes can only be 128, 192 or 256
 			// Using the wrong keysize will trigger an exception
 			// when setting the key.
-			symmectricKey.KeySize = 128;
+			symmetricKey.KeySize = 128;
 
 			// Our encryption method needs a key and a vector.
 			// Since this is a "Decorator" around our string,
@@ -196,10 +196,10 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 				           };
 
 			DeriveBytes pdb = new Rfc2898DeriveBytes( password, salt );
-			symmectricKey.Key = pdb.GetBytes( symmectricKey.KeySize / 8 );
-			symmectricKey.IV = pdb.GetBytes( symmectricKey.BlockSize / 8 );
+			symmetricKey.Key = pdb.GetBytes( symmetricKey.KeySize / 8 );
+			symmetricKey.IV = pdb.GetBytes( symmetricKey.BlockSize / 8 );
 
-			return symmectricKey;
+			return symmetricKey;
 		}
 
 		/// <summary>
@@ -211,12 +211,12 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 		/// </returns>
 		public static SymmetricAlgorithm CreateAesCryptoServiceProvider( string password )
 		{
-			var symmectricKey = new AesCryptoServiceProvider();
+			var symmetricKey = new AesCryptoServiceProvider();
 
 			// When using AES keysizes can only be 128, 192 or 256
 			// Using the wrong keysize will trigger an exception
 			// when setting the key.
-			symmectricKey.KeySize = 128;
+			symmetricKey.KeySize = 128;
 
 			// Our encryption method needs a key and a vector.
 			// Since this is a "Decorator" around our string,
@@ -225,10 +225,10 @@ namespace Zenlelio.WELVIREL.PiWeb.Common.Strings
 			var salt = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 
 			DeriveBytes pdb = new Rfc2898DeriveBytes( password, salt );
-			symmectricKey.Key = pdb.GetBytes( symmectricKey.KeySize / 8 );
-			symmectricKey.IV = pdb.GetBytes( symmectricKey.BlockSize / 8 );
+			symmetricKey.Key = pdb.GetBytes( symmetricKey.KeySize / 8 );
+			symmetricKey.IV = pdb.GetBytes( symmetricKey.BlockSize / 8 );
 
-			return symmectricKey;
+			return symmetricKey;
 		}
 	}
 }
